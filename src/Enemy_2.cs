@@ -27,13 +27,14 @@ public class Enemy_2 : MonoBehaviour {
 
 	void OnCollisionEnter(Collision who){
 		if(who.gameObject.tag == "Player" && !captured){
+			// Dynamic first, since a kinematic body takes no push.
+			rigidbody.isKinematic = false;
 			// Pushes the two bodies apart with unit impulses along the contact normal.
 			rigidbody.AddForce(who.contacts[0].normal,ForceMode.Impulse);
 			who.rigidbody.AddForce(-who.contacts[0].normal,ForceMode.Impulse);
 			rigidbody.useGravity = true;
 			// It then falls under gravity and is destroyed 5 seconds later; the timer in Update is
 			// a second path to the same end.
-			rigidbody.isKinematic = false;
 			Destroy(collider);
 			Destroy(gameObject,5.0f);
 			captured = true;
