@@ -14,7 +14,7 @@ public class HealthBarGUI : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Fraction of health left, e.g. 2 of 3 gives a bar two thirds as wide.
-		float currScale = (float)player.health / (float)player.maxHealth;
+		float currScale = (float)player.health / player.maxHealth;
 		Rect tempRect = guiTexture.pixelInset;
 		tempRect.width = currScale * startWidth;
 		guiTexture.pixelInset = tempRect;

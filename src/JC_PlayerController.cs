@@ -48,8 +48,7 @@ public class JC_PlayerController : MonoBehaviour {
 			if(endTimer > winCamDelay)
             {
                 rigidbody.useGravity = false;
-                FollowBall f = GameObject.Find("Camera").GetComponent<FollowBall>();
-                f.enabled = false;
+                GameObject.Find("Camera").GetComponent<FollowBall>().enabled = false;
             }
         }
         if (isDead) {
@@ -136,9 +135,8 @@ public class JC_PlayerController : MonoBehaviour {
     }
 
 	void AndroidMove(){
-		Vector3 dir = Vector3.zero;
 		// The 0.5 offset on y sets the neutral forward tilt for holding a phone.
-		dir = new Vector3(Input.acceleration.x,0,Input.acceleration.y+0.5f);
+		Vector3 dir = new Vector3(Input.acceleration.x,0,Input.acceleration.y+0.5f);
         rigidbody.AddForce(dir * speed * Time.deltaTime);
 		if(Input.touchCount > 0){
 			if(Input.GetTouch(0).phase == TouchPhase.Began){

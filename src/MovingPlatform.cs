@@ -76,8 +76,7 @@ public class MovingPlatform : MonoBehaviour {
             Update();
         }
         Gizmos.DrawLine(start_destination, end_destination);
-        Gizmos.DrawWireCube(wantedPos, new Vector3(this.transform.localScale.x,
-                            this.transform.localScale.y, this.transform.localScale.z));
+        Gizmos.DrawWireCube(wantedPos, this.transform.localScale);
     }
 
     void OnDrawGizmosSelected() {
