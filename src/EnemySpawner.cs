@@ -47,8 +47,8 @@ public class EnemySpawner : MonoBehaviour {
 			instance.transform.localScale = instance.transform.localScale*scale;
 			// This cast is null unless type names an Enemy_1 script, and the next line then
 			// throws.
-			Enemy_1 enemyType = instance.GetComponent(type) as Enemy_1;
-			enemyType.captureScale = captureScale;
+			Enemy_1 enemy = instance.GetComponent(type) as Enemy_1;
+			enemy.captureScale = captureScale;
 		}
 	}
 	
